@@ -12,7 +12,6 @@ using System.Net.NetworkInformation;
 using Newtonsoft.Json.Linq;
 using Newtonsoft.Json;
 using System.Web;
-using System.Web.UI;
 namespace Google
 {
     public class TranslateLib
