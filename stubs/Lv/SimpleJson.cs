@@ -34,7 +34,7 @@ namespace Lv.SimpleJson
 
         public string Value => token.Type == JTokenType.String ? (string)token : token.ToString();
 
-        public JSONArray AsArray => token as JArray == null ? null : new JSONArray((JArray)token);
+        public JSONArray AsArray => token is JArray array ? new JSONArray(array) : null;
     }
 
     public class JSONArray : JSONNode, IEnumerable<JSONNode>
