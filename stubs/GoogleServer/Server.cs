@@ -21,7 +21,6 @@ namespace GoogleServer
     {
         private const string Host = "translate.google.cn";
         private static readonly Lazy<X509Certificate2> certificate = new Lazy<X509Certificate2>(CreateCertificate);
-        private readonly TcpListener listener;
 
         static void Main(string[] args)
         {
@@ -37,7 +36,7 @@ namespace GoogleServer
         public Server(int port)
         {
             _ = certificate.Value;
-            listener = new TcpListener(IPAddress.Loopback, port);
+            TcpListener listener = new TcpListener(IPAddress.Loopback, port);
             listener.Start();
             new Thread(() =>
             {
