@@ -58,6 +58,7 @@ namespace Tests
             Assert.Equal("翻译错误：Connection refused (127.0.0.1:" + port + ")", refused);
 
             Assert.Equal("", new TranslateLib { Proxy = proxy }.Translatecol("他说\"你好\"。", "zh-CN", "en"));
+            Assert.StartsWith("翻译错误：", new TranslateLib { Proxy = proxy }.AutoTranslate("你好。", "中文>英语"));
         }
     }
 }

@@ -434,6 +434,7 @@ namespace Google
             }
             catch (Exception)
             {
+                throw;
             }
 
             return value;

@@ -106,17 +106,19 @@ namespace GoogleServer
         }
 
         /// <summary>
-        /// 读 f.req 的第一个 JSON 值 [[["MkEWBc", INNER, null, "generic"]]]，INNER 为 [[TEXT, FROM, TO, true], ...]
+        /// 读 f.req 的第一个 JSON 值 [[["MkEWBc", INNER, null, "generic"]]]，INNER 为 [[TEXT, FROM, TO, true], ...]；
+        /// FROM 或 TO 不是语言代码时这个调用失败，回答里它的结果为 null
         /// </summary>
         private static void Answer(Stream stream, string form)
         {
             string freq = HttpUtility.ParseQueryString(form)["f.req"];
             JArray segments;
+            string prefix;
             try
             {
                 JToken outer = JToken.ReadFrom(new JsonTextReader(new StringReader(freq)));
                 JToken inner = JToken.Parse((string)outer[0][0][1])[0];
-                string prefix = "[" + inner[1] + ">" + inner[2] + "]";
+                prefix = "[" + inner[1] + ">" + inner[2] + "]";
                 segments = new JArray(Regex.Matches((string)inner[0], "[^。！？.!?]*[。！？.!?]|[^。！？.!?]+").Select(m => new JArray(prefix + m.Value)));
             }
             catch (Exception)
@@ -125,7 +127,8 @@ namespace GoogleServer
                 return;
             }
             string reply = "[null,[[[null,null,null,null,null," + segments.ToString(Formatting.None) + "]]]]";
-            Write(stream, 200, ")]}'\n\n[[\"wrb.fr\",\"MkEWBc\"," + JsonConvert.ToString(reply) + ",null,null,null,\"generic\"]]");
+            reply = Regex.IsMatch(prefix, @"^\[[a-z]{2,3}(-[A-Z]{2})?>[a-z]{2,3}(-[A-Z]{2})?\]$") ? JsonConvert.ToString(reply) : "null";
+            Write(stream, 200, ")]}'\n\n[[\"wrb.fr\",\"MkEWBc\"," + reply + ",null,null,null,\"generic\"]]");
         }
 
         /// <summary>
