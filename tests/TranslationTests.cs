@@ -34,8 +34,8 @@ namespace Tests
         public void LongTextGoesInChunksJoinedInOrderWithItsTags()
         {
             TranslateLib lib = new TranslateLib { Proxy = proxy };
-            string translated = lib.Translatecol("<b>" + new string('甲', 995) + new string('乙', 205) + "</b>", "zh-CN", "en");
-            Assert.Equal("[zh-CN>en]<b>" + new string('甲', 995) + "[zh-CN>en]" + new string('乙', 205) + "</b>", translated);
+            string translated = lib.Translatecol("<b>" + new string('甲', 993) + "</b><i>" + new string('乙', 205) + "</i>", "zh-CN", "en");
+            Assert.Equal("[zh-CN>en]<b>" + new string('甲', 993) + "[zh-CN>en]</b><i>" + new string('乙', 205) + "</i>", translated);
         }
 
         [Fact]

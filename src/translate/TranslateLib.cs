@@ -187,8 +187,12 @@ namespace Google
                     string temp = "";
                     if (content.Length > max_length)
                     {
-                        temp = content.Substring(0, max_length);
-                        content = content.Remove(0, max_length);
+                        //不从 [123] 中间分开
+                        int length = content.IndexOf("[123]", max_length - 4, StringComparison.Ordinal);
+                        if (length < 0 || length >= max_length)
+                            length = max_length;
+                        temp = content.Substring(0, length);
+                        content = content.Remove(0, length);
                     }
                     else
                     {
