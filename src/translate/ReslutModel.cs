@@ -2,7 +2,7 @@ namespace Google
 {
     public class ReslutModel
     {
-        private string[] d;
-        public string[] Result { get => d; set => d = value; }
+        private string[] result;
+        public string[] Result { get => result; set => result = value; }
     }
 }

@@ -16,7 +16,7 @@ namespace Google
 {
     public class TranslateLib
     {
-        private IWebProxy c;
+        private IWebProxy proxy;
         private static Dictionary<string, string> diclanguageGoogle = new Dictionary<string, string>();
         /// <summary>
         /// 翻译方向如 cn,en
@@ -111,7 +111,7 @@ namespace Google
         /// <summary>
         /// 代理
         /// </summary>
-        public IWebProxy Proxy { get => c; set => c = value; }
+        public IWebProxy Proxy { get => proxy; set => proxy = value; }
 
         private int max_length = 1000;
         private string[] ggs = {
