@@ -27,7 +27,7 @@ namespace Google
             List<string> tags = new List<string>();
             if (dic.ContainsKey("翻译标签"))
             {
-                string[] titems = dic["翻译标签"].ToString().Split(new char[] { ',' });
+                string[] titems = dic["翻译标签"].Split(new char[] { ',' });
                 foreach (string item in titems)
                 {
                     if (dic.ContainsKey(item.Trim()))
@@ -41,7 +41,7 @@ namespace Google
 
             if (dic.ContainsKey("翻译方向"))
             {
-                string direction = dic["翻译方向"].ToString();
+                string direction = dic["翻译方向"];
                 if (direction.IndexOf('>') > 0)
                 {
                     google.ft = direction.Split(new char[] { '>' });

@@ -171,7 +171,6 @@ namespace Google
             try
             {
 
-                string mcHtmlTempstr = "<123>";
                 //匹配html
                 var mcHtmlTag = Regex.Matches(content, @"<(/*)([^>]*)>", RegexOptions.IgnoreCase);
                 if (mcHtmlTag.Count > 0)
@@ -313,7 +312,6 @@ namespace Google
         {
             try
             {
-                string gb = han;
                 han = han.Replace("\n", "").Replace("\t", "").Replace("\r", "").Trim();
 
 
