@@ -333,15 +333,15 @@ namespace Google
                 hp.Address = "https://translate.google.cn/_/TranslateWebserverUi/data/batchexecute";
                 hp.Method = "POST";
                 hp.ContentType = "application/x-www-form-urlencoded;charset=UTF-8";
-                string[] ss = Resource1.postString.Split(new string[] { "{0}" }, StringSplitOptions.None);
-                string hp1 = ss[0];
-                hp1 = System.Web.HttpUtility.UrlEncode(hp1, Encoding.UTF8);
-                string hp2 = ss[1].Replace("{1}", f).Replace("{2}", t);
-                hp2 = System.Web.HttpUtility.UrlEncode(hp2, Encoding.UTF8);
-                string hp3 = "f.req=" + hp1 + han + hp2;
-                hp3 += han;
+                string[] postParts = Resource1.postString.Split(new string[] { "{0}" }, StringSplitOptions.None);
+                string beforeText = postParts[0];
+                beforeText = System.Web.HttpUtility.UrlEncode(beforeText, Encoding.UTF8);
+                string afterText = postParts[1].Replace("{1}", f).Replace("{2}", t);
+                afterText = System.Web.HttpUtility.UrlEncode(afterText, Encoding.UTF8);
+                string postData = "f.req=" + beforeText + han + afterText;
+                postData += han;
 
-                hp.StrPostdata = hp3;
+                hp.StrPostdata = postData;
                 hp.Encoding = Encoding.UTF8;
 
                 hp.Proc();
