@@ -6,7 +6,7 @@ using Xunit;
 
 namespace Tests
 {
-    public partial class Jobs
+    public partial class GoogleTranslateTests
     {
         [Fact]
         public void ProcessTranslatesTheNamedFieldsAlongTheDirection()

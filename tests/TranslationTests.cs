@@ -9,13 +9,13 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// 各项工作，谷歌翻译替身在 127.0.0.1:8888（Main 的代理）
+    /// 谷歌翻译替身在 127.0.0.1:8888（Main 的代理）
     /// </summary>
-    public partial class Jobs
+    public partial class GoogleTranslateTests
     {
         private static readonly IWebProxy proxy = new WebProxy("127.0.0.1", 8888);
 
-        static Jobs()
+        static GoogleTranslateTests()
         {
             new Server(8888);
         }
